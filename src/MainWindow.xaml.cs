@@ -361,9 +361,7 @@ namespace Regular_Notification
         {
             string action = Constants.snooze_action;
             string velleto_dir = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + Constants.velleto_dir;
-            // This is the same path as Constants.action_file, spelled out literally. The two must
-            // stay in step for the service to find the snooze choice.
-            string action_file_path = velleto_dir + @"\action_file.txt";
+            string action_file_path = velleto_dir + Constants.action_file;
             if(!Directory.Exists(velleto_dir)) {
                 Directory.CreateDirectory(velleto_dir);
             }
