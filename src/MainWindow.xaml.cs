@@ -187,13 +187,11 @@ namespace Regular_Notification
             install_update_button.Visibility = Visibility.Hidden;
             prepatch_button.Visibility = Visibility.Hidden;
             // Apply margins to the buttnos
-            int rebootBtnLeftMargin = Constants.regularWithoutCancel_RebootBtnLeftMargin;
-            int snoozelBtnLeftMargin = Constants.regularWithoutCancel_SnoozelBtnLeftMargin;
             int btnTopMargin = Constants.regular_BtnTopMargin;
             // Only left and top matter here, because the XAML aligns every button to the grid's
             // top-left corner.
-            reboot_button.Margin = new Thickness(rebootBtnLeftMargin, btnTopMargin, 0, 0);
-            snooze_button.Margin = new Thickness(snoozelBtnLeftMargin, btnTopMargin, 0, 0);
+            reboot_button.Margin = new Thickness(Constants.regularWithoutCancel_RebootBtnLeftMargin, btnTopMargin, 0, 0);
+            snooze_button.Margin = new Thickness(Constants.regularWithoutCancel_SnoozelBtnLeftMargin, btnTopMargin, 0, 0);
         }
 
         /// <summary>
@@ -217,16 +215,13 @@ namespace Regular_Notification
             prepatch_button.Visibility = Visibility.Hidden;
 
             // Apply margins to the buttnos
-            int rebootBtnLeftMargin = Constants.forceWithCancel_RebootBtnLeftMargin;
-            int cancelBtnLeftMargin = Constants.forceWithCancel_CancelBtnLeftMargin;
             int btnTopMargin = Constants.force_BtnTopMargin;
-            reboot_button.Margin = new Thickness(rebootBtnLeftMargin, btnTopMargin, 0, 0);
-            cancel_button.Margin = new Thickness(cancelBtnLeftMargin, btnTopMargin, 0, 0);
+            reboot_button.Margin = new Thickness(Constants.forceWithCancel_RebootBtnLeftMargin, btnTopMargin, 0, 0);
+            cancel_button.Margin = new Thickness(Constants.forceWithCancel_CancelBtnLeftMargin, btnTopMargin, 0, 0);
             // Change the window height
-            int windowHight = Constants.force_windowHeight;
             // This relies on this window already being Application.Current.MainWindow while still
             // in its constructor. WPF assigns the first window created, and App creates only one.
-            Application.Current.MainWindow.Height = windowHight;
+            Application.Current.MainWindow.Height = Constants.force_windowHeight;
 
         }
 
@@ -248,12 +243,9 @@ namespace Regular_Notification
             install_update_button.Visibility = Visibility.Hidden;
             prepatch_button.Visibility = Visibility.Hidden;
             // Apply margins to the button
-            int rebootBtnLeftMargin = Constants.forceWithoutCancel_RebootBtnLeftMargin;
-            int btnTopMargin = Constants.force_BtnTopMargin;
-            reboot_button.Margin = new Thickness(rebootBtnLeftMargin, btnTopMargin, 0, 0);
+            reboot_button.Margin = new Thickness(Constants.forceWithoutCancel_RebootBtnLeftMargin, Constants.force_BtnTopMargin, 0, 0);
             // Change the window height
-            int windowHight = Constants.force_windowHeight;
-            Application.Current.MainWindow.Height = windowHight;
+            Application.Current.MainWindow.Height = Constants.force_windowHeight;
         }
 
         /// <summary>
@@ -273,13 +265,10 @@ namespace Regular_Notification
             install_update_button.Content = Constants.installBtnContent;
             prepatch_button.Visibility = Visibility.Hidden;
             // Apply margins to the buttnos
-            int LeftMargin = Constants.installUpdate_LeftMargin;
-            int btnTopMargin = Constants.InstallUpdate_BtnTopMargin;
             // One 120-wide button at 115 spans 115 to 235.
-            install_update_button.Margin = new Thickness(LeftMargin, btnTopMargin, 0, 0);
+            install_update_button.Margin = new Thickness(Constants.installUpdate_LeftMargin, Constants.InstallUpdate_BtnTopMargin, 0, 0);
             // Change the window height
-            int windowHight = Constants.InstallUpdate_windowHeight;
-            Application.Current.MainWindow.Height = windowHight;
+            Application.Current.MainWindow.Height = Constants.InstallUpdate_windowHeight;
         }
 
         /// <summary>
@@ -300,12 +289,9 @@ namespace Regular_Notification
             install_update_button.Visibility = Visibility.Hidden;
             prepatch_button.Content = Constants.PrepatchButtonContent;
             // Apply margins to the buttnos
-            int LeftMargin = Constants.installUpdate_LeftMargin;
-            int btnTopMargin = Constants.Prepatch_BtnTopMargin;
-            prepatch_button.Margin = new Thickness(LeftMargin, btnTopMargin, 0, 0);
+            prepatch_button.Margin = new Thickness(Constants.installUpdate_LeftMargin, Constants.Prepatch_BtnTopMargin, 0, 0);
             // Change the window height
-            int windowHight = Constants.Prepatch_windowHeight;
-            Application.Current.MainWindow.Height = windowHight;
+            Application.Current.MainWindow.Height = Constants.Prepatch_windowHeight;
 
             // prepare automatic close timer for the prepatch notification
             closeTimer = new DispatcherTimer();
@@ -321,7 +307,6 @@ namespace Regular_Notification
         /// </summary>
         private void CloseTimer_Tick(object sender, EventArgs e)
         {
-            string action = Constants.prepatch_notification_action;
             string velleto_dir = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + Constants.velleto_dir;
             string action_file_path = velleto_dir + Constants.action_file;
             if(!Directory.Exists(velleto_dir)) {
@@ -329,7 +314,7 @@ namespace Regular_Notification
             }
             // WriteAllText creates or overwrites the file, leaving just the action string with no
             // trailing newline.
-            File.WriteAllText(action_file_path, action);
+            File.WriteAllText(action_file_path, Constants.prepatch_notification_action);
             Application.Current.Shutdown();
             closeTimer.Stop();
         }
@@ -343,13 +328,12 @@ namespace Regular_Notification
             // The write comes before Shutdown so the choice is on disk before the process ends. If
             // the folder or file cannot be written, the exception stops the handler before
             // Shutdown is reached.
-            string action = Constants.reboot_action;
             string velleto_dir = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + Constants.velleto_dir;
             string action_file_path = velleto_dir + Constants.action_file;
             if(!Directory.Exists(velleto_dir)) {
                 Directory.CreateDirectory(velleto_dir);
             }
-            File.WriteAllText(action_file_path, action);
+            File.WriteAllText(action_file_path, Constants.reboot_action);
             Application.Current.Shutdown();
 
         }
@@ -359,13 +343,12 @@ namespace Regular_Notification
         /// </summary>
         void snooze_button_Click(object sender, RoutedEventArgs e)
         {
-            string action = Constants.snooze_action;
             string velleto_dir = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + Constants.velleto_dir;
             string action_file_path = velleto_dir + Constants.action_file;
             if(!Directory.Exists(velleto_dir)) {
                 Directory.CreateDirectory(velleto_dir);
             }
-            File.WriteAllText(action_file_path, action);
+            File.WriteAllText(action_file_path, Constants.snooze_action);
             Application.Current.Shutdown();
         }
 
@@ -374,13 +357,12 @@ namespace Regular_Notification
         /// </summary>
         void cancel_button_Click(object sender, RoutedEventArgs e)
         {
-            string action = Constants.cancel_action;
             string velleto_dir = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + Constants.velleto_dir;
             string action_file_path = velleto_dir + Constants.action_file;
             if(!Directory.Exists(velleto_dir)) {
                 Directory.CreateDirectory(velleto_dir);
             }
-            File.WriteAllText(action_file_path, action);
+            File.WriteAllText(action_file_path, Constants.cancel_action);
             Application.Current.Shutdown();
         }
 
@@ -389,13 +371,12 @@ namespace Regular_Notification
         /// </summary>
         void install_update_button_Click(object sender, RoutedEventArgs e)
         {
-            string action = Constants.install_update_action;
             string velleto_dir = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + Constants.velleto_dir;
             string action_file_path = velleto_dir + Constants.action_file;
             if(!Directory.Exists(velleto_dir)) {
                 Directory.CreateDirectory(velleto_dir);
             }
-            File.WriteAllText(action_file_path, action);
+            File.WriteAllText(action_file_path, Constants.install_update_action);
             Application.Current.Shutdown();
         }
 
@@ -403,13 +384,12 @@ namespace Regular_Notification
         {
             // This writes the same action as the 90-second timeout, so the action file cannot tell
             // a click from an automatic close.
-            string action = Constants.prepatch_notification_action;
             string velleto_dir = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + Constants.velleto_dir;
             string action_file_path = velleto_dir + Constants.action_file;
             if(!Directory.Exists(velleto_dir)) {
                 Directory.CreateDirectory(velleto_dir);
             }
-            File.WriteAllText(action_file_path, action);
+            File.WriteAllText(action_file_path, Constants.prepatch_notification_action);
             Application.Current.Shutdown();
         }
     }
