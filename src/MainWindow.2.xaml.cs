@@ -17,10 +17,10 @@ namespace Regular_Notification
             InitializeComponent();
         }
 
-        public MainWindow(string arg1, string arg2)
+        public MainWindow(string type, string minutes)
         {
             InitializeComponent();
-            InitWindow(arg1, arg2);
+            InitWindow(type, minutes);
         }
 
         /// <summary>

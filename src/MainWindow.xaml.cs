@@ -106,13 +106,13 @@ namespace Regular_Notification
         /// <summary>
         /// Constructor with parameter of the window-type wihch calls the InitializeComponent method and the InitWindow method.
         /// </summary>
-        /// <param name="arg">The window-type </param>
-        public MainWindow(string arg)
+        /// <param name="type">The window-type </param>
+        public MainWindow(string type)
         {
             // InitializeComponent must run first, since InitWindow writes to the named controls it
             // creates.
             this.InitializeComponent();
-            InitWindow(arg);
+            InitWindow(type);
         }
 
         /// <summary>
